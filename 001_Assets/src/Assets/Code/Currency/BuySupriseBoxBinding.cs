@@ -1,0 +1,17 @@
+using com.beltelor.LORVARELLib.Components;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Code.Currency {
+  /// <summary>
+  /// Holds the scene references for the surprise-box purchase dialog.
+  /// </summary>
+  public class BuySupriseBoxBinding : MonoBehaviour {
+    public UIClickForwarder buyBoxButton;
+    public UIClickForwarder closeButton;
+    public GameObject boxGameObject;
+    public GameObject delayStuff;
+    public ParticleSystem glitterParticleSystem;
+    public Text boxPriceText;
+  }
+}
