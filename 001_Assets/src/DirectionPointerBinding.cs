@@ -1,9 +1,9 @@
 using System;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Data;
 using JetBrains.Annotations;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.validations;
 using UnityEngine;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 
 public class DirectionPointerBinding : MonoBehaviour {
   [SerializeField, NotNull, NonEmpty]

@@ -1,13 +1,13 @@
 using System.Linq;
-using Code.Blocks.MiningTools;
-using com.beltelor.TLPLib.Collection;
-using com.beltelor.TLPLib.Functional;
+using static Code.Blocks.MiningTools;
+using com.beltelor.LORVARELLib.Collection;
+using com.beltelor.LORVARELLib.Functional;
 using JetBrains.Annotations;
 using UnityEngine;
 
 using System.Collections.Immutable;
 using System;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 
 /// <summary>
 /// Describes an upgrade track: the stats before any purchase, then the stats and price of each

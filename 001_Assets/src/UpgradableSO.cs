@@ -1,13 +1,13 @@
-using com.beltelor.TLPLib.Collection;
+using com.beltelor.LORVARELLib.Collection;
 using UnityEngine;
 using JetBrains.Annotations;
 using Code.Blocks;
-using Code.Blocks.MiningTools;
-using com.beltelor.TLPLib.Functional;
+using static Code.Blocks.MiningTools;
+using com.beltelor.LORVARELLib.Functional;
 using System.Collections.Immutable;
 using System.Collections.Generic;
-using com.beltelor.TLPLib.validations;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.validations;
+using com.beltelor.LORVARELLib.Extensions;
  
 /// <summary>
 /// Price of one upgrade level.

@@ -1,10 +1,10 @@
 using System;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
 using Code.Blocks;
 using JetBrains.Annotations;
 using UnityEngine;
-using com.beltelor.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 
 /// <summary>
 /// Base for one upgrade level's stats, with the sprite shown for it.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 
 namespace Assets {

@@ -1,6 +1,6 @@
 using Assets.Code.Models;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 
 namespace Assets.Code {

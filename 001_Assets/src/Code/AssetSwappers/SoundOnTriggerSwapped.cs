@@ -15,7 +15,7 @@ namespace Code.AssetSwappers {
     public void OnTriggerEnter2D(Collider2D collision) {
       // Plays once per instance lifetime; later entries are ignored.
       if (triggered) return;
-      if (collision.gameObject.layer == (int) unity_setting_handles.Layers.Body) {
+      if (collision.gameObject.layer == (int) com.beltelor.LORVARELLib.unity_setting_handles.Layers.Body) {
         triggered = true;
         soundInfo.play();
       }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Rendering;

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Assets.Code;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
 using JetBrains.Annotations;
 using Module.AdvancedInspector.ext;
 using UnityEngine;

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
 using JetBrains.Annotations;
 using UnityEngine;
 

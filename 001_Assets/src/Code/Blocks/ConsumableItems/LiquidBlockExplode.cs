@@ -2,10 +2,10 @@ using System.Collections;
 using System.Linq;
 using Assets.modules.code_events.Events;
 using Code.Blocks.MinecraftUpgradables;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
 using JetBrains.Annotations;
 using UnityEngine;
 

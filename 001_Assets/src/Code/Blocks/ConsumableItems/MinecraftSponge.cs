@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.modules.code_events.Events;
 using Code.Blocks.MinecraftUpgradables;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Reactive;
-using com.beltelor.TLPLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
 using UnityEngine;
 
 namespace Code.Blocks.ConsumableItems {

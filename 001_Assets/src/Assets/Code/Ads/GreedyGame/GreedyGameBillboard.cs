@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Immutable;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
 using UnityEngine;
 
 namespace Assets.Code.Ads.GreedyGame {

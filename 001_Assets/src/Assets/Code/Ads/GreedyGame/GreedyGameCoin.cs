@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Immutable;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 
 namespace Assets.Code.Ads.GreedyGame {

@@ -1,5 +1,5 @@
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
 
 namespace Assets.Code.Ads.GreedyGame {

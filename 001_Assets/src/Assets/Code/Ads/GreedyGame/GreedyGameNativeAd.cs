@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Assets.Code.Screens;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
 using UnityEngine;
 
 namespace Assets.Code.Ads.GreedyGame {

@@ -4,14 +4,14 @@ using AdvancedInspector;
 using Assets.Code.Cars;
 using Assets.Code.UI;
 using JetBrains.Annotations;
-using com.beltelor.TLPLib.Components;
-using com.beltelor.TLPLib.Data;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Filesystem;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.ResourceReference;
-using com.beltelor.TLPLib.unity_serialization;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Filesystem;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.ResourceReference;
+using com.beltelor.LORVARELLib.unity_serialization;
+using com.beltelor.LORVARELLib.validations;
 using UnityEngine;
 
 namespace Assets.Code.Ads.GreedyGame {

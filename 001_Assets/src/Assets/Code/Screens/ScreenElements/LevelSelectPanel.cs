@@ -74,9 +74,10 @@ namespace Assets.Code.Screens.ScreenElements {
           }
           --leftTofill;
 
-          // Picks up the button instance cloned inside the new page.
-          var lButton = currentGrid.GetComponentInImmediateChildren<LevelButton>();
+          // Clones the template button into the current page, one button per level.
+          var lButton = Instantiate(button, currentGrid.transform, false);
           buttons.Add(lButton);
+          lButton.click.subscribe(gameObject, _ => _levelButtonClick.push(lButton.levelId));
           lButton.setWorld(world, levelId);
         }
       });
@@ -152,6 +153,7 @@ namespace Assets.Code.Screens.ScreenElements {
         );
 
         buttons.Add(nb);
+        nb.click.subscribe(gameObject, _ => _levelButtonClick.push(nb.levelId));
       }
 
       var _lastUnlockedLevelMarker = lastUnlockedLevelMarker.getOrThrow;

@@ -45,7 +45,7 @@ namespace Assets.Code.Screens.Unlock {
 
         // On click, a rewarded ad is requested and the reward is pushed only when the video
         // reports it was watched.
-        backing._watchAd.onClick.subscribe(gameObject, _ => {
+        backing._watchAd.onClick.subscribe(backing.gameObject, _ => {
           var resultOpt = ads.showRewarded(this.analyticsScreenName());
           // The fold is true only when an ad could be shown; in testing-shortcut mode that also
           // pushes an instant reward, so one click can push twice.

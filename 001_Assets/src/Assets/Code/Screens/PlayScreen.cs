@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using com.beltelor.LORVARELLib.Functional;
+
+namespace Assets.Code.Screens {
+  /// <summary>The gameplay screen; things that wait for it are called back once it is initialized.</summary>
+  public class PlayScreen : ScreenBehaviour {
+    /// <summary>Lets a weapon turn the driving controls off and on again.</summary>
+    public delegate void EnableMovementControls(bool enable);
+
+    static Option<PlayScreen> initialized;
+    static readonly List<Act<PlayScreen>> waiting = new List<Act<PlayScreen>>();
+
+    /// <summary>Calls back at once if the play screen is initialized, else when it is.</summary>
+    public static void onPlayScreenInitialized(Act<PlayScreen> callback) {
+      if (initialized.isSome) callback(initialized.get);
+      else waiting.Add(callback);
+    }
+
+    public void init() {
+      initialized = F.some(this);
+      var all = waiting.ToArray();
+      waiting.Clear();
+      foreach (var callback in all) callback(this);
+    }
+
+    void OnDestroy() { if (initialized.exists(ps => ps == this)) initialized = F.none<PlayScreen>(); }
+  }
+}

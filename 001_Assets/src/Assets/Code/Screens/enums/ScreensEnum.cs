@@ -1,0 +1,5 @@
+namespace Assets.Code.Screens.enums {
+  public enum ScreensEnum : byte {
+    WorldSelect, WorldUnlock, BuyCoins
+  }
+}
