@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Immutable;
+using System.Globalization;
+using System.Linq;
+using Assets.Code.Ads.GreedyGame;
+using Assets.Code.Blocks;
+using Assets.Code.Currency;
+using Assets.Code.Models;
+using Assets.Code.Screens;
+using Assets.Code.Screens.enums;
+using Assets.Code.Screens.ScreenElements;
+using Assets.Code.Screens.Unlock;
+using Code.Blocks.MinecraftUpgradables;
+using com.beltelor.LORVARELGame.AdNetworks;
+using com.beltelor.LORVARELGame.Analytics;
+using com.beltelor.LORVARELGame.FacebookCore;
+using com.beltelor.LORVARELGame.Purchases;
+using com.beltelor.LORVARELGame.Purchases.sweet_pricing;
+using com.beltelor.LORVARELGame.sweet_pricing;
+using com.beltelor.LORVARELGame.tlpiab;
+using com.beltelor.LORVARELLib.Components.dispose;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine;
+
+namespace Assets.Code.Init {
+  /// <summary>
+  /// The start of the game, run when its scene loads: creates the models and services and hands them
+  /// to the screens; a level button starts that level.
+  /// </summary>
+  public class GameInit : MonoBehaviour {
+    [Serializable]
+    public struct CoinPack {
+      public string sku;
+      public int priceCents, amount, extraAmount;
+    }
+
+    [Serializable]
+    public struct WorldOnSale {
+      public WorldBinding world;
+      public string sku;
+      public int priceCents;
+    }
+
+    [SerializeField] WorldBinding[] worlds;
+    [SerializeField] WorldOnSale[] worldsOnSale;
+    [SerializeField] CoinPack[] coinPacks;
+    [SerializeField] int coinsForRewardedAd = 50, lotteryBoxPrice = 500, maxFuel = 5, fuelRefillMinutes = 10;
+    [SerializeField] string sweetPricingAppKey;
+    [SerializeField] int sweetPricingStoreId;
+
+    [SerializeField] GameObject worldScreen;
+    [SerializeField] GameCoinsView coinsView;
+    [SerializeField] Sprite gameCoinSprite;
+    [SerializeField] BuyCoinsDialogBinding buyCoinsDialog;
+    [SerializeField] BuyBoxButton buyBoxButton;
+    [SerializeField] WorldUnlockScreen worldUnlockScreen;
+    [SerializeField] SelectedUpgradableBinding selectedUpgradable;
+    [SerializeField] MinecraftColorsSO minecraftColors;
+    [SerializeField] UpgradableWaterBomb waterBomb;
+    [SerializeField] UpgradableLavaBomb lavaBomb;
+    [SerializeField] UpgradableSponge sponge;
+    [SerializeField] UpgradableCreatureSpawner creatureSpawner;
+    [SerializeField] UnityOptionGGPromotion promotion;
+    [SerializeField] Level levelPrefab;
+
+    public readonly RewardedAds ads = new RewardedAds();
+    public readonly StandInStore store = new StandInStore(new IAP.Store(StoreKind.GooglePlay));
+    public GameCoinsModel coins { get; private set; }
+    public MinecraftUpgradeModels upgrades { get; private set; }
+    Option<SweetPricingInitialized> sweetPricing;
+
+    static ImmutableDictionary<StoreKind, IAP.Product> products(string sku, int priceCents) =>
+      ImmutableDictionary<StoreKind, IAP.Product>.Empty.Add(
+        StoreKind.GooglePlay, new IAP.Product(new StoreAndSPSkus(F.none<SPSku>(), sku), new Price(priceCents))
+      );
+
+    void Start() {
+      var iabF = Future<ITLPSupportedIAB>.successful(store);
+      var analytics = new LORVARELAnalytics(FacebookCoreWrapper.instance.activateApp());
+      coins = new GameCoinsModel();
+      upgrades = new MinecraftUpgradeModels(waterBomb, lavaBomb, sponge, creatureSpawner);
+
+      var packs = coinPacks.Select(p => new VirtualCurrencyIAP(
+        p.sku, products(p.sku, p.priceCents), F.none<SweetPricingGroup>(), p.amount, p.extraAmount
+      )).ToImmutableList();
+      foreach (var sale in worldsOnSale) sale.world.iap = F.some(new IAP(sale.sku, products(sale.sku, sale.priceCents), F.none<SweetPricingGroup>()));
+      startSweetPricing(packs);
+
+      var purchases = new PurchasesInitPartFKRs(iabF, () => sweetPricing);
+      var coinsViewInit = new GameCoinsView.Init(coinsView, coins.coins, RxVal.cached(true), gameCoinSprite);
+      var dialog = new BuyCoinsDialogBinding.Init(
+        buyCoinsDialog, new BuyCoinsScreen(buyCoinsDialog.gameObject), iabF, packs, purchases.coinButtonPressed,
+        iap => { coins.savedCoins += iap.amount + iap.extraAmount; coins.saveOnDisk(); },
+        RxVal.cached(false), ads, coins, coinsForRewardedAd
+      );
+      coinsViewInit.onBuyCoinsClicked.subscribe(gameObject, _ => {
+        buyCoinsDialog.gameObject.SetActive(true);
+        dialog.playDialogAppearAnimation();
+        sweetPricing.trackStoreView();
+      });
+      foreach (var close in dialog.closeButtonClick) close.subscribe(gameObject, _ => buyCoinsDialog.gameObject.SetActive(false));
+      new BuyBoxButton.Init(buyBoxButton, coins.coins, lotteryBoxPrice, RxVal.cached(0)).isActive.value = true;
+
+      var worldModels = worlds.Select(w => new WorldModel(w, iabF)).ToArray();
+      var selectedWorld = RxRef.a(worldModels[0]);
+      foreach (var element in worldScreen.GetComponentsInChildren<IWorldBoundedScreenElement>(true)) element.init(selectedWorld.value);
+      foreach (var panel in worldScreen.GetComponentsInChildren<LevelSelectPanelBase>(true))
+        panel.levelButtonClick.subscribe(gameObject, level => startLevel(selectedWorld.value.binding, level));
+      var fuel = new AdvancedGameModel(maxFuel, TimeSpan.FromMinutes(fuelRefillMinutes), () => DateTime.Now);
+      foreach (var element in worldScreen.GetComponentsInChildren<IAdvancedScreenElement>(true)) element.initAdvanced(fuel);
+
+      var unlock = new WorldUnlockScreen.Init(worldUnlockScreen, ads, analytics, selectedWorld);
+      if (selectedWorld.value.purchaseInfoOpt.isSome) unlock.onEnter(); else unlock.disable();
+
+      new SelectedUpgradableBinding.Init(
+        selectedUpgradable, RxVal.cached(upgrades.consumables.waterBomb.generic), minecraftColors, gameObject.asDisposableTracker()
+      );
+
+      foreach (var promo in promotion.value.flatMap(p => p.initFor(RegionInfo.CurrentRegion.TwoLetterISORegionName))) {
+        GreedyGameBillboard.textures = promo.billboardTextures;
+        GreedyGameCoin.textures = promo.coinTextures;
+      }
+    }
+
+    /// <summary>The real agent on a device; in the editor, the one the editor creator may put in its place.</summary>
+    void startSweetPricing(ImmutableList<VirtualCurrencyIAP> packs) {
+      var agent = SweetPricing.create(Log.d, new AppKey(sweetPricingAppKey), new Dictionary<string, string>());
+      if (Application.isEditor) agent = EditorSweetPricingCreator.a(agent, packs.ToImmutableArray<IAP>()).getOrElse(agent);
+      agent.fetch(new StoreId(sweetPricingStoreId)).onComplete(variant => sweetPricing = F.some(
+        new SweetPricingInitialized(agent, variant, packs.toSweetPricingProperties(store.store, variant))
+      ));
+    }
+
+    void startLevel(WorldBinding world, LevelId level) {
+      worldScreen.SetActive(false);
+      var instance = Instantiate(levelPrefab);
+      instance.gameObject.SetActive(true);
+      instance.init(upgrades, world, level);
+    }
+
+    class BuyCoinsScreen : DefaultScreen {
+      public override GameObject gameObject { get; }
+      public BuyCoinsScreen(GameObject gameObject) : base(ScreensEnum.BuyCoins, null) { this.gameObject = gameObject; }
+    }
+  }
+}
