@@ -76,8 +76,11 @@ namespace com.beltelor.LORVARELLib.Reactive {
 
   public static class ObservableExts {
     /// <summary>Lasts until the GameObject is destroyed; deactivating it keeps the subscription.</summary>
-    public static ISubscription subscribe<A>(this IObservable<A> o, GameObject owner, Act<A> onEvent) =>
-      o.subscribe(owner.asDisposableTracker(), onEvent);
+    public static ISubscription subscribe<A>(this IObservable<A> o, GameObject owner, Act<A> onEvent) {
+      // A GameObject that was never active gets no OnDestroy, so the first event after its destruction ends it.
+      ISubscription sub = null;
+      return sub = o.subscribe(owner.asDisposableTracker(), a => { if (owner) onEvent(a); else sub?.unsubscribe(); });
+    }
 
     public static IObservable<B> map<A, B>(this IObservable<A> o, Fn<A, B> f) =>
       new Observable<B>(obs => o.subscribe(NoOpDisposableTracker.instance, a => obs(f(a))));

@@ -134,7 +134,7 @@ namespace com.beltelor.LORVARELLib.Tween.fun_tween {
       this.time = time;
     }
 
-    /// <summary>Emits when playback reaches the end.</summary>
+    /// <summary>Emits when playback reaches the end, on a frame (never inside play, even for no duration).</summary>
     public IObservable<Unit> onEnd => _onEnd;
 
     /// <summary>Plays from the start, showing the start state at once.</summary>
@@ -142,8 +142,7 @@ namespace com.beltelor.LORVARELLib.Tween.fun_tween {
       playing?.stop();
       var t = 0f;
       element.setTime(-1, 0);
-      if (element.duration <= 0) _onEnd.push(F.unit);
-      else playing = ASync.EveryFrame(() => {
+      playing = ASync.EveryFrame(() => {
         var previous = t;
         t = Mathf.Min(t + (time == TweenTime.OnUpdate ? Time.deltaTime : Time.unscaledDeltaTime), element.duration);
         element.setTime(previous, t);
