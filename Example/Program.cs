@@ -34,7 +34,7 @@ namespace Example {
   /// placeholders for art), sets their data as the scene and assets would, runs frames, clicks and
   /// presses a few UI objects, and prints what a player would see.
   /// </summary>
-  static class Program {
+  public static class Program {
     static GameObject obj(string name, Transform parent = null, bool active = true) {
       var go = new GameObject(name);
       if (parent) go.transform.SetParent(parent, false);
@@ -57,16 +57,21 @@ namespace Example {
       return s;
     }
     static Texture2D texture(string name) => new Texture2D(64, 64) { name = name };
-    static GameObject find(string name) => Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
+    public static GameObject find(string name) => Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
     /// <summary>A script the game keeps internal, which only scenes add.</summary>
     static Component script(string type, string name, Transform parent) =>
       obj(name, parent).AddComponent(typeof(WorldFuel).Assembly.GetType("Assets.Code.Screens.ScreenElements." + type));
-    static GameObject child(Component c, string name) => c.transform.Cast<Transform>().First(t => t.name == name).gameObject;
+    public static GameObject child(Component c, string name) => c.transform.Cast<Transform>().First(t => t.name == name).gameObject;
     static UIClickForwarder button(string name, Transform parent) => add<UIClickForwarder>(name, parent);
     static A option<A>(A option, object value) where A : class => set(set(option, "_isSome", true), "_value", value);
 
     static void Main() {
       PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "game-example");
+      play(scene());
+    }
+
+    /// <summary>The game's scene with a saved game, as loading it would leave it: the start runs on the first frame.</summary>
+    public static GameInit scene() {
       var game = obj("Game", null, false);
       var start = game.AddComponent<GameInit>();
       var ui = game.transform;
@@ -164,19 +169,23 @@ namespace Example {
       set(start, "levelPrefab", levelPrefab());
 
       game.SetActive(true);
+      return start;
+    }
+
+    static void play(GameInit start) {
       EngineHost.run(3);
       Console.WriteLine($"Coins: {text("Amount")}");
       var buttons = Object.FindObjectsOfType<LevelButton>();
-      Console.WriteLine($"World: {world.name}, {buttons.Length} level buttons on {panel.GetComponentInChildren<Carousel>().elementsCount} pages, " +
+      Console.WriteLine($"World: Forest, {buttons.Length} level buttons on {find("Carousel").GetComponent<Carousel>().elementsCount} pages, " +
         $"levels locked after the first: {buttons.Count(b => child(b, "Lock").activeSelf)}, stars: {text("StarsText")}");
       var drops = Object.FindObjectsOfType<Image>().Where(i => i.name == "Drop(Clone)").ToArray();
-      Console.WriteLine($"Fuel: {drops.Count(d => d.color.Equals(Color.white))} of {drops.Length}, refill button shown: {child(fuel, "Refill").activeSelf}, {text("RefillText")}");
-      Console.WriteLine($"Unlock {world.name}: {text("oneItemPrice")}");
+      Console.WriteLine($"Fuel: {drops.Count(d => d.color.Equals(Color.white))} of {drops.Length}, refill button shown: {child(find("Fuel").transform, "Refill").activeSelf}, {text("RefillText")}");
+      Console.WriteLine($"Unlock Forest: {text("oneItemPrice")}");
       Console.WriteLine($"Selected upgrade: {text("selectedItemName")} level {text("selectedItemLevelNumber")}, {text("selectedItemDescription")}");
 
       EngineHost.click(find("Plus"));
       EngineHost.run(1);
-      foreach (var pack in dialog.GetComponentsInChildren<BuyCoinsButton>())
+      foreach (var pack in find("BuyCoins").GetComponentsInChildren<BuyCoinsButton>())
         Console.WriteLine($"Pack: {pack.amount.text} coins {(pack.additionalCoinsForFree.gameObject.activeSelf ? pack.additionalCoinsForFree.text + " " : "")}for {pack.price.text}");
       EngineHost.click(child(find("Pack1").transform, "Buy"));
       EngineHost.frame();
@@ -190,7 +199,7 @@ namespace Example {
 
       EngineHost.click(buttons[0].gameObject);
       EngineHost.frame();
-      Console.WriteLine($"Level 1 started; world screen shown: {worlds.activeSelf}");
+      Console.WriteLine($"Level 1 started; world screen shown: {child(start, "Worlds").activeSelf}");
       Console.WriteLine($"Tree sprite: {find("Tree").GetComponent<SpriteRenderer>().sprite.name}, rock: {find("Rock").transform.GetChild(0).name}");
       Console.WriteLine($"Billboard shows: {find("Billboard").GetComponent<SpriteRenderer>().sprite.texture.name}");
       BlockGridManager.instance.place(find("WaterBombBlock").GetComponent<Block>(), new Vector3(5, 5, 0));
@@ -207,7 +216,7 @@ namespace Example {
       Console.WriteLine($"Rocket boost: the car moved {find("Car").transform.position.x - carX:0.#} units, recharged {find("RocketCharge").GetComponent<Image>().fillAmount:P0}");
     }
 
-    static string text(string name) => find(name).GetComponent<Text>().text;
+    public static string text(string name) => find(name).GetComponent<Text>().text;
 
     /// <summary>The level scene: its world part, block grid, car and play screen, kept inactive as a prefab.</summary>
     static Level levelPrefab() {
