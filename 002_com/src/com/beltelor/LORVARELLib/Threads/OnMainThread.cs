@@ -15,7 +15,7 @@ namespace com.beltelor.LORVARELLib.Threads {
     public static void run(Action a) {
       if (isMainThread) { a(); return; }
       queue.Enqueue(a);
-      if (mainThread == null) _ = ASync.host;
+      _ = ASync.host;
     }
 
     internal static void onMainThreadUpdate() {
