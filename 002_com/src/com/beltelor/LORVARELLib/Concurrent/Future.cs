@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 
@@ -8,7 +8,7 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     public static Future<A> unfulfilled => new Future<A>();
 
     Option<A> result;
-    readonly List<Tpl<Subscription, Act<A>>> listeners = new List<Tpl<Subscription, Act<A>>>();
+    readonly Subject<A> completed = new Subject<A>();
 
     Future() {}
 
@@ -32,18 +32,13 @@ namespace com.beltelor.LORVARELLib.Concurrent {
         f(result.__unsafeGetValue);
         return Subscription.empty;
       }
-      Subscription sub = null;
-      sub = new Subscription(() => listeners.RemoveAll(l => l._1 == sub));
-      listeners.Add(F.t(sub, f));
-      return sub;
+      return completed.subscribe(NoOpDisposableTracker.instance, f);
     }
 
     internal bool tryComplete(A a) {
       if (result.isSome) return false;
       result = F.some(a);
-      var all = listeners.ToArray();
-      listeners.Clear();
-      foreach (var l in all) if (l._1.isSubscribed) l._2(a);
+      completed.push(a);
       return true;
     }
   }
