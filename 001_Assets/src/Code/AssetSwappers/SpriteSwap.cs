@@ -23,7 +23,7 @@ namespace Code.AssetSwappers {
     protected override void awake(WorldBindingLevelPart lp) {
       var spriteRenderer = GetComponent<SpriteRenderer>();
       // The prefab list wins when both dictionaries hold this type.
-      if (lp.assetSwapPrefabsWithScale.TryGetValue(type, out var prefabs)) {
+      if (lp.assetSwapPrefabsWithScale.TryGetValue(type, out var prefabs) && prefabs.array.Length > 0) {
         // The placeholder sprite is hidden rather than removed, so its sorting settings remain
         // readable just below.
         spriteRenderer.enabled = false;
@@ -33,7 +33,7 @@ namespace Code.AssetSwappers {
         sr.sortingOrder = spriteRenderer.sortingOrder;
         sr.sortingLayerID = spriteRenderer.sortingLayerID;
       }
-      else if (lp.assetSwapSprites.TryGetValue(type, out var spriteArr)) {
+      else if (lp.assetSwapSprites.TryGetValue(type, out var spriteArr) && spriteArr.array.Length > 0) {
         spriteRenderer.sprite = spriteArr.array.random().get;
       }
       else Log.d.error($"[{typeName}] Type \"{type}\" is empty");
