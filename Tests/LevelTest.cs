@@ -89,7 +89,7 @@ namespace Tests {
       var log = logged(() => {
         snow = swapper<FerrMatSwap>("snow");
         cave = swapper<PrefabSwap>("cave");
-        triggerEnter(swapper<SoundOnTriggerSwapped>("grass").gameObject, body);
+        swapper<SoundOnTriggerSwapped>("grass");
       });
       foreach (var error in new[] {"[FerrMatSwap] Type \"snow\" is empty", "[PrefabSwap] Type \"cave\" does not", "[SoundOnTriggerSwapped] Type \"grass\" does not"})
         Assert.Contains(error, log);

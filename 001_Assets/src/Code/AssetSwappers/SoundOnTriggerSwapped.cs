@@ -17,7 +17,7 @@ namespace Code.AssetSwappers {
       if (triggered) return;
       if (collision.gameObject.layer == (int) com.beltelor.LORVARELLib.unity_setting_handles.Layers.Body) {
         triggered = true;
-        soundInfo?.play();
+        soundInfo.play();
       }
     }
 
