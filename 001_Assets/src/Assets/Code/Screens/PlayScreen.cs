@@ -10,9 +10,9 @@ namespace Assets.Code.Screens {
     static Option<PlayScreen> initialized;
     static readonly List<Act<PlayScreen>> waiting = new List<Act<PlayScreen>>();
 
-    /// <summary>Calls back at once if the play screen is initialized, else when it is.</summary>
+    /// <summary>Calls back at once if a play screen that still lives is initialized, else when one is.</summary>
     public static void onPlayScreenInitialized(Act<PlayScreen> callback) {
-      if (initialized.isSome) callback(initialized.get);
+      if (initialized.exists(ps => ps)) callback(initialized.get);
       else waiting.Add(callback);
     }
 
@@ -22,7 +22,5 @@ namespace Assets.Code.Screens {
       waiting.Clear();
       foreach (var callback in all) callback(this);
     }
-
-    void OnDestroy() { if (initialized.exists(ps => ps == this)) initialized = F.none<PlayScreen>(); }
   }
 }
