@@ -1,4 +1,5 @@
 using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 
 namespace com.beltelor.LORVARELLib.Components.dispose {
@@ -10,6 +11,6 @@ namespace com.beltelor.LORVARELLib.Components.dispose {
 
   public static class GameObjectDisposeExts {
     public static IDisposableTracker asDisposableTracker(this GameObject go) =>
-      (go.GetComponent<GameObjectDisposeTracker>() ?? go.AddComponent<GameObjectDisposeTracker>()).tracker;
+      go.EnsureComponent<GameObjectDisposeTracker>().tracker;
   }
 }
