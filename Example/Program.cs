@@ -78,9 +78,11 @@ namespace Example {
 
       var world = set(set(so<WorldBinding>("Forest"), "_numberOfLevels", 30), "_playerHp", new WorldBinding.PlayerHp(3));
       set(start, "worlds", new[] { world });
-      set(start, "worldsOnSale", new[] { new GameInit.WorldOnSale { world = world, sku = "world.forest", priceCents = 299 } });
+      set(start, "worldsOnSale", new[] { new GameInit.WorldOnSale { world = world, sku = "world.forest", priceCents = 299, coinPrice = 150 } });
+      set(set(start, "allContentSku", "all.content"), "allContentPriceCents", 999);
       set(start, "coinPacks", new[] {
-        new GameInit.CoinPack { sku = "coins.small", priceCents = 99, amount = 500 },
+        new GameInit.CoinPack { sku = "coins.small", priceCents = 99, amount = 500, sweetPricingProductId = 1, sweetPricePoints = new[] {
+          new GameInit.SweetPricePoint { sku = "coins.small.a", priceCents = 99 }, new GameInit.SweetPricePoint { sku = "coins.small.b", priceCents = 199 } } },
         new GameInit.CoinPack { sku = "coins.big", priceCents = 499, amount = 3000, extraAmount = 500 }
       });
 
@@ -180,7 +182,7 @@ namespace Example {
         $"levels locked after the first: {buttons.Count(b => child(b, "Lock").activeSelf)}, stars: {text("StarsText")}");
       var drops = Object.FindObjectsOfType<Image>().Where(i => i.name == "Drop(Clone)").ToArray();
       Console.WriteLine($"Fuel: {drops.Count(d => d.color.Equals(Color.white))} of {drops.Length}, refill button shown: {child(find("Fuel").transform, "Refill").activeSelf}, {text("RefillText")}");
-      Console.WriteLine($"Unlock Forest: {text("oneItemPrice")}");
+      Console.WriteLine($"Unlock Forest: {text("oneItemPrice")} or {text("_coinPrice")} coins; every world: {text("allContentPrice")}");
       Console.WriteLine($"Selected upgrade: {text("selectedItemName")} level {text("selectedItemLevelNumber")}, {text("selectedItemDescription")}");
 
       EngineHost.click(find("Plus"));
@@ -197,9 +199,17 @@ namespace Example {
       Console.WriteLine($"Watched an ad: coins: {text("Amount")}");
       EngineHost.click(find("Close"));
 
-      EngineHost.click(buttons[0].gameObject);
-      EngineHost.frame();
-      Console.WriteLine($"Level 1 started; world screen shown: {child(start, "Worlds").activeSelf}");
+      void clickLevel(int number) {
+        EngineHost.click(buttons[number - 1].gameObject);
+        EngineHost.frame();
+        Console.WriteLine($"Level {number} clicked; started: {!child(start, "Worlds").activeSelf}");
+      }
+      clickLevel(1);
+      EngineHost.click(find("_buyWithCoins"));
+      EngineHost.run(3);
+      Console.WriteLine($"Unlocked Forest with coins: coins: {text("Amount")}, unlock screen shown: {child(start, "Unlock").activeSelf}");
+      clickLevel(20);
+      clickLevel(1);
       Console.WriteLine($"Tree sprite: {find("Tree").GetComponent<SpriteRenderer>().sprite.name}, rock: {find("Rock").transform.GetChild(0).name}");
       Console.WriteLine($"Billboard shows: {find("Billboard").GetComponent<SpriteRenderer>().sprite.texture.name}");
       BlockGridManager.instance.place(find("WaterBombBlock").GetComponent<Block>(), new Vector3(5, 5, 0));

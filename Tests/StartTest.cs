@@ -5,6 +5,7 @@ using Assets.Code.Init;
 using Assets.Code.Screens.PlayUI.Modules;
 using Assets.Code.UI;
 using Code.Blocks;
+using com.beltelor.LORVARELGame.sweet_pricing.bindings.com.beltelor.sweet_pricing;
 using UnityEngine;
 using Xunit;
 using static Example.Program;
@@ -13,8 +14,9 @@ using Object = UnityEngine.Object;
 namespace Tests {
   /// <summary>The game's start, in the scene the example host builds: what it hands to each part.</summary>
   public class StartTest : EngineTest {
-    static GameInit started() {
+    static GameInit started(bool forestUnlocked = false) {
       var start = scene();
+      if (forestUnlocked) PlayerPrefs.SetInt("Forest-unlocked", 1);
       EngineHost.run(1);
       return start;
     }
@@ -38,9 +40,69 @@ namespace Tests {
       Assert.Equal(3620, PlayerPrefs.GetInt("coins"));
     }
 
-    [Fact] public void levelButtonStartsTheLevelWithItsPartUpgradesAndCar() {
-      started();
-      EngineHost.click(Object.FindObjectsOfType<LevelButton>()[0].gameObject);
+    [Fact] public void sweetPricingGetsThePricedPacksWhenTheShopOpensAndOneIsBought() {
+      Application.platform = RuntimePlatform.Android;
+      AndroidJava.answer("com.sweetpricing.dynamicpricing.Variant", (m, a) => "coins.small.b");
+      var start = started();
+      var listener = (UnityBridge.Listener)AndroidJava.journal.Single(c => c.method == "fetch").args[1];
+      listener.Invoke("onSuccess", new object[] {new AndroidJavaObject("com.sweetpricing.dynamicpricing.Variant")});
+      EngineHost.frame();
+      EngineHost.click(find("Plus"));
+      string[] calls(string method) => AndroidJava.journal.Where(c => c.method == method).Select(c => string.Join(" ", c.args)).ToArray();
+      Assert.Single(calls("trackViewStore"));
+      Assert.Equal(new[] {"EUR coins.small.b 1.99"}, calls("createProperty"));
+      start.store.payNextPurchase();
+      EngineHost.click(child(find("BuyCoins").GetComponentsInChildren<BuyCoinsButton>()[0], "Buy"));
+      Assert.Equal(new[] {"coins.small.a order-1 stand-in"}, calls("trackPurchase"));
+    }
+
+    [Fact] public void unlockScreenUnlocksTheWorldOnlyWhenPaidInTheStoreWithCoinsOrAnAd() {
+      GameInit start = null;
+      void restart() { EngineHost.reset(); start = started(); }
+      void click(string name) { EngineHost.click(find(name)); EngineHost.frame(); }
+
+      restart();
+      Assert.Equal("150", text("_coinPrice"));
+      Assert.Equal("9.99 EUR", text("allContentPrice"));
+      click("_buyOneItem");
+      click("_buyWithCoins");
+      start.ads.load();
+      click("_watchAd");
+      start.ads.finish(false);
+      click("LevelButton(Clone)");
+      Assert.True(child(start, "Unlock").activeSelf);
+      Assert.True(child(start, "Worlds").activeSelf);
+      Assert.Equal(120, PlayerPrefs.GetInt("coins"));
+      start.store.payNextPurchase();
+      click("_buyOneItem");
+      Assert.False(child(start, "Unlock").activeSelf);
+      Assert.Equal(1, PlayerPrefs.GetInt("Forest-unlocked"));
+
+      restart();
+      start.coins.savedCoins = 200;
+      click("_buyWithCoins");
+      Assert.Equal((50, 1), (PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("Forest-unlocked")));
+
+      restart();
+      start.ads.load();
+      click("_watchAd");
+      start.ads.finish(true);
+      Assert.Equal(1, PlayerPrefs.GetInt("Forest-unlocked"));
+
+      restart();
+      start.store.payNextPurchase();
+      click("_buyAllContent");
+      Assert.Equal(1, PlayerPrefs.GetInt("Forest-unlocked"));
+    }
+
+    [Fact] public void levelButtonStartsAnUnlockedLevelWithItsPartUpgradesAndCar() {
+      var start = started(forestUnlocked: true);
+      Assert.False(child(start, "Unlock").activeSelf);
+      var buttons = Object.FindObjectsOfType<LevelButton>();
+      EngineHost.click(buttons[4].gameObject);
+      EngineHost.frame();
+      Assert.True(child(start, "Worlds").activeSelf);
+      EngineHost.click(buttons[3].gameObject);
       EngineHost.frame();
       Assert.Contains(find("Tree").GetComponent<SpriteRenderer>().sprite.name, new[] {"pine", "oak"});
       Assert.Equal("sponsor-billboard", find("Billboard").GetComponent<SpriteRenderer>().sprite.texture.name);
@@ -52,7 +114,7 @@ namespace Tests {
       EngineHost.press(Object.FindObjectsOfType<TankPlayUIModule>()[0].fireButton.gameObject, true);
       EngineHost.run(2.5f);
       Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Shell(Clone)"));
-      Assert.Equal(1, Object.FindObjectsOfType<BaseCar>()[0].levelNumber.number);
+      Assert.Equal(4, Object.FindObjectsOfType<BaseCar>()[0].levelNumber.number);
     }
   }
 }

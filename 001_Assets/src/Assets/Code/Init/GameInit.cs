@@ -30,26 +30,46 @@ using UnityEngine;
 namespace Assets.Code.Init {
   /// <summary>
   /// The start of the game, run when its scene loads: creates the models and services and hands them
-  /// to the screens; a level button starts that level.
+  /// to the screens; a level button starts that level once it and its world are unlocked.
   /// </summary>
   public class GameInit : MonoBehaviour {
     [Serializable]
     public struct CoinPack {
       public string sku;
       public int priceCents, amount, extraAmount;
+      /// <summary>Sweet Pricing's product id and price points, the first being the default SKU; none for a fixed price.</summary>
+      public int sweetPricingProductId;
+      public SweetPricePoint[] sweetPricePoints;
+
+      public Option<SweetPricingGroup> sweetPricing => sweetPricePoints?.Length > 0
+        ? F.some(new SweetPricingGroup(
+          new ProductId(sweetPricingProductId),
+          sweetPricePoints.Select(p => new PricePoint(new SPSku(p.sku), new Price(p.priceCents))).ToArray(),
+          new SPSku(sweetPricePoints[0].sku)
+        ))
+        : F.none<SweetPricingGroup>();
     }
 
+    [Serializable]
+    public struct SweetPricePoint {
+      public string sku;
+      public int priceCents;
+    }
+
+    /// <summary>A sold world: locked until bought in the store, with coinPrice coins, or for a watched ad.</summary>
     [Serializable]
     public struct WorldOnSale {
       public WorldBinding world;
       public string sku;
-      public int priceCents;
+      public int priceCents, coinPrice;
     }
 
     [SerializeField] WorldBinding[] worlds;
     [SerializeField] WorldOnSale[] worldsOnSale;
     [SerializeField] CoinPack[] coinPacks;
     [SerializeField] int coinsForRewardedAd = 50, lotteryBoxPrice = 500, maxFuel = 5, fuelRefillMinutes = 10;
+    [SerializeField] string allContentSku;
+    [SerializeField] int allContentPriceCents;
     [SerializeField] string sweetPricingAppKey;
     [SerializeField] int sweetPricingStoreId;
 
@@ -74,10 +94,16 @@ namespace Assets.Code.Init {
     public MinecraftUpgradeModels upgrades { get; private set; }
     Option<SweetPricingInitialized> sweetPricing;
 
-    static ImmutableDictionary<StoreKind, IAP.Product> products(string sku, int priceCents) =>
+    static ImmutableDictionary<StoreKind, IAP.Product> products(string sku, int priceCents, Option<SPSku> spSku = default(Option<SPSku>)) =>
       ImmutableDictionary<StoreKind, IAP.Product>.Empty.Add(
-        StoreKind.GooglePlay, new IAP.Product(new StoreAndSPSkus(F.none<SPSku>(), sku), new Price(priceCents))
+        StoreKind.GooglePlay, new IAP.Product(new StoreAndSPSkus(spSku, sku), new Price(priceCents))
       );
+
+    static string unlockedKey(WorldBinding world) => $"{world.name}-unlocked";
+    bool locked(WorldBinding world) => worldsOnSale.Any(s => s.world == world) && PlayerPrefs.GetInt(unlockedKey(world), 0) == 0;
+
+    /// <summary>Buys the IAP through the store; only a paid answer runs onPaid.</summary>
+    void purchase(IAP iap, Action onPaid) => store.purchase(iap).onComplete(receipt => { if (receipt.isSome) onPaid(); });
 
     void Start() {
       var iabF = Future<ITLPSupportedIAB>.successful(store);
@@ -86,7 +112,7 @@ namespace Assets.Code.Init {
       upgrades = new MinecraftUpgradeModels(waterBomb, lavaBomb, sponge, creatureSpawner);
 
       var packs = coinPacks.Select(p => new VirtualCurrencyIAP(
-        p.sku, products(p.sku, p.priceCents), F.none<SweetPricingGroup>(), p.amount, p.extraAmount
+        p.sku, products(p.sku, p.priceCents, p.sweetPricing.map(g => g.spDefaultSku)), p.sweetPricing, p.amount, p.extraAmount
       )).ToImmutableList();
       foreach (var sale in worldsOnSale) sale.world.iap = F.some(new IAP(sale.sku, products(sale.sku, sale.priceCents), F.none<SweetPricingGroup>()));
       startSweetPricing(packs);
@@ -110,12 +136,35 @@ namespace Assets.Code.Init {
       var selectedWorld = RxRef.a(worldModels[0]);
       foreach (var element in worldScreen.GetComponentsInChildren<IWorldBoundedScreenElement>(true)) element.init(selectedWorld.value);
       foreach (var panel in worldScreen.GetComponentsInChildren<LevelSelectPanelBase>(true))
-        panel.levelButtonClick.subscribe(gameObject, level => startLevel(selectedWorld.value.binding, level));
+        panel.levelButtonClick.subscribe(gameObject, level => {
+          var world = selectedWorld.value;
+          if (!locked(world.binding) && level.index <= world.levelsCompleted.value) startLevel(world.binding, level);
+        });
       var fuel = new AdvancedGameModel(maxFuel, TimeSpan.FromMinutes(fuelRefillMinutes), () => DateTime.Now);
       foreach (var element in worldScreen.GetComponentsInChildren<IAdvancedScreenElement>(true)) element.initAdvanced(fuel);
 
       var unlock = new WorldUnlockScreen.Init(worldUnlockScreen, ads, analytics, selectedWorld);
-      if (selectedWorld.value.purchaseInfoOpt.isSome) unlock.onEnter(); else unlock.disable();
+      void unlocked(IEnumerable<WorldOnSale> sales) {
+        foreach (var sale in sales) PlayerPrefs.SetInt(unlockedKey(sale.world), 1);
+        PlayerPrefs.Save();
+        if (!locked(selectedWorld.value.binding)) unlock.disable();
+      }
+      foreach (var sale in worldsOnSale.Where(s => s.world == selectedWorld.value.binding && locked(s.world))) {
+        unlock.coinPrice.text = sale.coinPrice.ToString();
+        unlock.buyOneItem.onClick.subscribe(gameObject, _ => purchase(sale.world.iap.get, () => unlocked(new[] { sale })));
+        unlock.buyWithCoins.onClick.subscribe(gameObject, _ => {
+          if (coins.savedCoins < sale.coinPrice) return;
+          coins.savedCoins -= sale.coinPrice;
+          coins.saveOnDisk();
+          unlocked(new[] { sale });
+        });
+        unlock.watchedIncentivized.subscribe(gameObject, _ => unlocked(new[] { sale }));
+        var allContent = new IAP(allContentSku, products(allContentSku, allContentPriceCents), F.none<SweetPricingGroup>());
+        unlock.setAllContentPrice(store.getState(allContent));
+        unlock.buyAllContent.onClick.subscribe(gameObject, _ => purchase(allContent, () => unlocked(worldsOnSale)));
+        unlock.onEnter();
+      }
+      if (!locked(selectedWorld.value.binding)) unlock.disable();
 
       new SelectedUpgradableBinding.Init(
         selectedUpgradable, RxVal.cached(upgrades.consumables.waterBomb.generic), minecraftColors, gameObject.asDisposableTracker()
