@@ -46,7 +46,7 @@ namespace Tests {
     static string show(object a) => a is AndroidJavaObject o
       ? o.className + string.Concat(AndroidJava.journal.Where(c => c.target == o).Select(c => c.method == "<init>" ? $"({args(c)})" : "." + call(c)))
       : Convert.ToString(a, CultureInfo.InvariantCulture);
-    static string[] calls(string method) => AndroidJava.journal.Where(c => c.method == method).Select(call).ToArray();
+    internal static string[] calls(string method) => AndroidJava.journal.Where(c => c.method == method).Select(call).ToArray();
 
     static string console(Action a) {
       var was = Console.Out;
@@ -128,7 +128,7 @@ namespace Tests {
       Assert.EndsWith(", key, com.sweetpricing.dynamicpricing.Traits().put(t, v))", calls("init").Single());
     }
 
-    static UnityBridge.Listener fetchListener() => (UnityBridge.Listener)AndroidJava.journal.Single(c => c.method == "fetch").args[1];
+    internal static UnityBridge.Listener fetchListener() => (UnityBridge.Listener)AndroidJava.journal.Single(c => c.method == "fetch").args[1];
 
     static PricePoint point(string sku, int cents) => new PricePoint(new SPSku(sku), new Price(cents));
     static IAP iap(int storeCents, SweetPricingGroup group) => new IAP("iap" + storeCents, ImmutableDictionary<StoreKind, IAP.Product>.Empty.Add(

@@ -5,7 +5,6 @@ using Assets.Code.Init;
 using Assets.Code.Screens.PlayUI.Modules;
 using Assets.Code.UI;
 using Code.Blocks;
-using com.beltelor.LORVARELGame.sweet_pricing.bindings.com.beltelor.sweet_pricing;
 using UnityEngine;
 using Xunit;
 using static Example.Program;
@@ -44,16 +43,14 @@ namespace Tests {
       Application.platform = RuntimePlatform.Android;
       AndroidJava.answer("com.sweetpricing.dynamicpricing.Variant", (m, a) => "coins.small.b");
       var start = started();
-      var listener = (UnityBridge.Listener)AndroidJava.journal.Single(c => c.method == "fetch").args[1];
-      listener.Invoke("onSuccess", new object[] {new AndroidJavaObject("com.sweetpricing.dynamicpricing.Variant")});
+      FrameworkTest.fetchListener().Invoke("onSuccess", new object[] {new AndroidJavaObject("com.sweetpricing.dynamicpricing.Variant")});
       EngineHost.frame();
       EngineHost.click(find("Plus"));
-      string[] calls(string method) => AndroidJava.journal.Where(c => c.method == method).Select(c => string.Join(" ", c.args)).ToArray();
-      Assert.Single(calls("trackViewStore"));
-      Assert.Equal(new[] {"EUR coins.small.b 1.99"}, calls("createProperty"));
+      Assert.Single(FrameworkTest.calls("trackViewStore"));
+      Assert.Equal(new[] {"createProperty(EUR, coins.small.b, 1.99)"}, FrameworkTest.calls("createProperty"));
       start.store.payNextPurchase();
       EngineHost.click(child(find("BuyCoins").GetComponentsInChildren<BuyCoinsButton>()[0], "Buy"));
-      Assert.Equal(new[] {"coins.small.a order-1 stand-in"}, calls("trackPurchase"));
+      Assert.Equal(new[] {"trackPurchase(coins.small.a, order-1, stand-in)"}, FrameworkTest.calls("trackPurchase"));
     }
 
     [Fact] public void unlockScreenUnlocksTheWorldOnlyWhenPaidInTheStoreWithCoinsOrAnAd() {
