@@ -211,7 +211,7 @@ namespace Example {
       clickLevel(20);
       clickLevel(1);
       Console.WriteLine($"Tree sprite: {find("Tree").GetComponent<SpriteRenderer>().sprite.name}, rock: {find("Rock").transform.GetChild(0).name}");
-      Console.WriteLine($"Billboard shows: {find("Billboard").GetComponent<SpriteRenderer>().sprite.texture.name}");
+      Console.WriteLine($"Billboard shows: {find("Billboard").GetComponent<SpriteRenderer>().sprite.texture.name}, promotion sign shown: {child(find("Level(Clone)").transform, "PromoSign").activeSelf}");
       BlockGridManager.instance.place(find("WaterBombBlock").GetComponent<Block>(), new Vector3(5, 5, 0));
       EngineHost.run(1);
       Console.WriteLine($"Placed a water bomb: {Object.FindObjectsOfType<LiquidBlock>().Count(b => b.name.EndsWith("(Clone)"))} water blocks around it");
@@ -247,6 +247,7 @@ namespace Example {
       set(add<PrefabSwap>("Rock", root.transform), "_type", "rock");
       var billboard = add<GreedyGameBillboard>("Billboard", root.transform);
       set(billboard, "spriteToReplace", billboard.gameObject.AddComponent<SpriteRenderer>());
+      add<GreedyGameEnableGameObjectOnActivePromotion>("PromoSign", root.transform);
 
       var car = add<BaseCar>("Car", root.transform);
       set(car, "_body", car.gameObject.AddComponent<Rigidbody2D>());

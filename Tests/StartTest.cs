@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using Assets.Code.Ads.GreedyGame;
 using Assets.Code;
 using Assets.Code.Currency;
 using Assets.Code.Init;
@@ -90,6 +92,23 @@ namespace Tests {
       start.store.payNextPurchase();
       click("_buyAllContent");
       Assert.Equal(1, PlayerPrefs.GetInt("Forest-unlocked"));
+    }
+
+    [Fact] public void objectsMeantForAPromotionStayOnOnlyWhileOneRunsForThisCountry() {
+      foreach (var country in new[] { RegionInfo.CurrentRegion.TwoLetterISORegionName, "??" }) {
+        EngineHost.reset();
+        var start = scene();
+        EngineHost.set(Object.FindObjectsOfType<GreedyGamePromotion>()[0], "_targetCountryCode", country);
+        var sign = new GameObject("Sign").AddComponent<GreedyGameEnableGameObjectOnActivePromotion>();
+        sign.transform.SetParent(child(start, "Worlds").transform, false);
+        PlayerPrefs.SetInt("Forest-unlocked", 1);
+        EngineHost.run(1);
+        EngineHost.click(Object.FindObjectsOfType<LevelButton>()[0].gameObject);
+        EngineHost.frame();
+        var shown = country != "??";
+        Assert.Equal(shown, sign.gameObject.activeSelf);
+        Assert.Equal(shown, child(find("Level(Clone)").transform, "PromoSign").activeSelf);
+      }
     }
 
     [Fact] public void levelButtonStartsAnUnlockedLevelWithItsPartUpgradesAndCar() {

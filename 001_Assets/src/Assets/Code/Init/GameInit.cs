@@ -93,6 +93,7 @@ namespace Assets.Code.Init {
     public GameCoinsModel coins { get; private set; }
     public MinecraftUpgradeModels upgrades { get; private set; }
     Option<SweetPricingInitialized> sweetPricing;
+    bool promoted;
 
     static ImmutableDictionary<StoreKind, IAP.Product> products(string sku, int priceCents, Option<SPSku> spSku = default(Option<SPSku>)) =>
       ImmutableDictionary<StoreKind, IAP.Product>.Empty.Add(
@@ -173,7 +174,14 @@ namespace Assets.Code.Init {
       foreach (var promo in promotion.value.flatMap(p => p.initFor(RegionInfo.CurrentRegion.TwoLetterISORegionName))) {
         GreedyGameBillboard.textures = promo.billboardTextures;
         GreedyGameCoin.textures = promo.coinTextures;
+        promoted = true;
       }
+      hideUnpromoted();
+    }
+
+    /// <summary>With no promotion for this device's country, turns off every enabled object meant for one.</summary>
+    void hideUnpromoted() {
+      if (!promoted) foreach (var o in GreedyGameEnableGameObjectOnActivePromotion.instances.active.ToArray()) o.setActive(false);
     }
 
     /// <summary>The real agent on a device; in the editor, the one the editor creator may put in its place.</summary>
@@ -190,6 +198,7 @@ namespace Assets.Code.Init {
       var instance = Instantiate(levelPrefab);
       instance.gameObject.SetActive(true);
       instance.init(upgrades, world, level);
+      hideUnpromoted();
     }
 
     class BuyCoinsScreen : DefaultScreen {
