@@ -122,9 +122,12 @@ namespace Tests {
       var source = new Material(Shader.Find("s"));
       var renderers = new[] { add<MeshRenderer>(), add<MeshRenderer>() };
       foreach (var r in renderers) r.gameObject.AddComponent<Animated>().GetComponent<Renderer>().sharedMaterial = source;
+      var other = add<MeshRenderer>();
+      other.gameObject.AddComponent<Animated>().GetComponent<Renderer>().sharedMaterial = new Material(source);
       for (var i = 0; i < 6; i++) EngineHost.frame();
       var copy = renderers[1].sharedMaterial;
       Assert.Equal("0.5 0.5 0.25 True 0", $"{copy.mainTextureOffset.x} {copy.mainTextureOffset.y} {copy.mainTextureScale.x} {copy == renderers[0].sharedMaterial} {source.mainTextureOffset.x}");
+      Assert.Equal("0.5 0.5 False", $"{other.sharedMaterial.mainTextureOffset.x} {other.sharedMaterial.mainTextureOffset.y} {other.sharedMaterial == copy}");
 
       var go = new GameObject();
       go.SetActive(false);

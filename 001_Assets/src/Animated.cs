@@ -4,10 +4,10 @@ using System.Collections.Generic;
 public class Animated : MonoBehaviour
 {
 	/// <summary>
-	/// Shared by every Animated instance, so only the first instance to update in a frame advances
-	/// its own clock and writes the shared offset.
+	/// The last frame each material copy was animated in, so only the first instance using a copy
+	/// to update in a frame advances its own clock and writes that copy's offset.
 	/// </summary>
-	static int lastTick = int.MinValue;
+	static readonly Dictionary<Material, int> lastTick = new Dictionary<Material, int>();
 
 	/// <summary>
 	/// Keyed by the instance id of the original shared material, so all renderers using one source
@@ -43,7 +43,7 @@ public class Animated : MonoBehaviour
 
 	void Update()
 	{
-		if (lastTick == Time.frameCount) return; else lastTick = Time.frameCount;
+		if (lastTick.TryGetValue(renderer.sharedMaterial, out var tick) && tick == Time.frameCount) return; else lastTick[renderer.sharedMaterial] = Time.frameCount;
 
 		uTime += Time.deltaTime;
 

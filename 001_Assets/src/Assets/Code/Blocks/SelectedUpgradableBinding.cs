@@ -38,16 +38,17 @@ namespace Assets.Code.Blocks {
                   MinecraftColorsSO minecraftColors, IDisposableTracker tracker) {
         backing.selectedItemImage.preserveAspect = true;
 
-        // Re-runs when either the selection or the set in MiningTools.set changes.
+        // Re-runs when the selection, its current level or the set in MiningTools.set changes.
         selectedUpgradable
           .map(upgradeModel => F.t(upgradeModel, upgradeModel.upgradable.miningTool))
           .zip(MiningTools.set, (tpl, miningTools) => tpl.map2(miningTool => miningTool.map(miningTools.Contains).getOrElse(true)))
+          .zip(selectedUpgradable.flatMap(_ => _.currentLevel), F.t)
           .subscribe(tracker, tpl => {
-            var (upgradeModel, unlocked) = tpl;
+            var ((upgradeModel, unlocked), level) = tpl;
             backing.selectedItemDescription.text = unlocked ? upgradeModel.upgradable.description : "Unlock this item by playing story mode.";
             // The upgrade text needs both a next level price and an unlocked item, so it stays
             // hidden at max level even when unlocked.
-            backing.upgradeText.gameObject.SetActive(upgradeModel.currentLevel.value.nextLevelPrice.isSome && unlocked);
+            backing.upgradeText.gameObject.SetActive(level.nextLevelPrice.isSome && unlocked);
             backing.selectedItemLevelText.gameObject.SetActive(unlocked);
             backing.selectedItemLevelProgress.gameObject.SetActive(unlocked);
             backing.selectedItemLevelNumber.gameObject.SetActive(unlocked);

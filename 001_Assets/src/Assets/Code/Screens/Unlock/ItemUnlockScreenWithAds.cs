@@ -44,13 +44,13 @@ namespace Assets.Code.Screens.Unlock {
         backing._watchAd.gameObject.SetActive(allowFakeWatchingAds);
 
         // On click, a rewarded ad is requested and the reward is pushed only when the video
-        // reports it was watched.
+        // reports it was watched, or at once in testing-shortcut mode when no ad can be shown.
         backing._watchAd.onClick.subscribe(backing.gameObject, _ => {
           var resultOpt = ads.showRewarded(this.analyticsScreenName());
-          // The fold is true only when an ad could be shown; in testing-shortcut mode that also
-          // pushes an instant reward, so one click can push twice.
+          // The fold is true only when an ad could be shown; otherwise testing-shortcut mode pushes
+          // an instant reward.
           if (
-            resultOpt.fold(false, result => {
+            !resultOpt.fold(false, result => {
               result.videoWatched.onComplete(watched => {
                 if (watched) _watchedIncentivized.push(F.unit);
               });

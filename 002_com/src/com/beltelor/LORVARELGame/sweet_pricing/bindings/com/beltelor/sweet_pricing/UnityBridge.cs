@@ -32,13 +32,17 @@ namespace com.beltelor.LORVARELGame.sweet_pricing.bindings.com.beltelor.sweet_pr
 
     public void fetch(int storeId, Listener listener) => java.Call("fetch", storeId, listener);
 
-    public void trackViewStore(sweetpricing.dynamicpricing.Variant variant, IEnumerable<Properties> productsList) => 
+    public void trackViewStore(sweetpricing.dynamicpricing.Variant variant, IEnumerable<Properties> productsList) {
+      var properties = (from p in productsList 
+          select createProperties(p.currency, p.sku.sku, p.price.cents * 0.01)).ToArray();
       java.Call(
         "trackViewStore", 
         variant.java,
-        (from p in productsList 
-          select createProperties(p.currency, p.sku.sku, p.price.cents * 0.01)).ToArray()
+        properties
       );
+      // The Java side keeps what it needs; our local references go now, not at finalization.
+      foreach (var property in properties) property.Dispose();
+    }
 
     public void trackPurchase(string sku, string inappPurchaseData, string inappSignature) => 
       java.Call("trackPurchase", sku, inappPurchaseData, inappSignature);
