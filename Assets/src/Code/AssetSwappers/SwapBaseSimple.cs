@@ -22,7 +22,7 @@ namespace Code.AssetSwappers {
       if (extract(lp).TryGetValue(type, out var arrayStruct)) {
         var array = extract(arrayStruct);
         // An empty array yields no value, so an empty type is logged rather than applied.
-        if (array.random().valueOut(out var spriteStruct)) awake(spriteStruct);
+        if (array.random().valueOut(out var element)) awake(element);
         else Log.d.error($"[{typeName}] Type \"{type}\" is empty");
       }
       else Log.d.error($"[{typeName}] Type \"{type}\" does not exist in current Level Part");

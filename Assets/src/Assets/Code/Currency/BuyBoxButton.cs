@@ -44,28 +44,28 @@ namespace Assets.Code.Currency {
         // Any change to the flag, the coins or the free boxes recomputes the whole visual state.
         isActive.zip(coins, freeBoxes, F.t)
           .subscribe(backing.gameObject, tpl => {
-            var (isBoxActive, boxCoinsPrice, boxFreeCount) = tpl;
-            var coinsEnough = boxFreeCount > 0;
+            var (isBoxActive, currentCoins, boxFreeCount) = tpl;
+            var hasFreeBox = boxFreeCount > 0;
             // The box counts as affordable when coins are strictly above the price (equal is not
             // enough) or when at least one free box remains.
-            var isActive = boxCoinsPrice > lotteryBoxPrice || coinsEnough;
+            var canAfford = currentCoins > lotteryBoxPrice || hasFreeBox;
             backing.gameObject.SetActive(isBoxActive);
             // The gray box only rotates while the button is shown and the box cannot be afforded.
-            if (isBoxActive && !isActive) backing.grayBoxRotateAnimation.DOPlay();
+            if (isBoxActive && !canAfford) backing.grayBoxRotateAnimation.DOPlay();
             else backing.grayBoxRotateAnimation.DOPause();
 
             foreach (var animation in backing.enabledBoxAnimations) {
               // Restarting rather than resuming makes the enabled animations start from the
               // beginning each time the box becomes affordable.
-              if (isBoxActive && isActive) animation.DORestart(false);
+              if (isBoxActive && canAfford) animation.DORestart(false);
               else animation.DOPause();
             }
 
             // The "free" label depends only on free boxes, not on coins.
-            backing.freeText.gameObject.SetActive(coinsEnough);
-            backing.glitter.gameObject.SetActive(isActive);
-            backing.colorBox.SetActive(isActive);
-            backing.grayBox.SetActive(!isActive);
+            backing.freeText.gameObject.SetActive(hasFreeBox);
+            backing.glitter.gameObject.SetActive(canAfford);
+            backing.colorBox.SetActive(canAfford);
+            backing.grayBox.SetActive(!canAfford);
           });
       }
     }

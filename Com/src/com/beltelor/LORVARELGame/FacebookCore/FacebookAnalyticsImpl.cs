@@ -33,10 +33,9 @@ namespace com.beltelor.LORVARELGame.FacebookCore {
     public void logPurchase(
       double purchaseAmount, string currency, ImmutableArray<FacebookEventParameter> parameters
     ) {
-      System.Exception e;
       // A failure from the logger is logged and then dropped, so a purchase that cannot be
       // reported never throws into the caller.
-      if (logger.logPurchase(purchaseAmount, currency, toBundle(parameters)).exceptionOut(out e))
+      if (logger.logPurchase(purchaseAmount, currency, toBundle(parameters)).exceptionOut(out var e))
         Log.d.error(e);
     }
 

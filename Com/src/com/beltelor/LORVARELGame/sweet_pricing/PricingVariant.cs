@@ -77,10 +77,9 @@ namespace com.beltelor.LORVARELGame.sweet_pricing {
       if (foundPrice.isSome) return foundPrice.__unsafeGetValue;
       else {
         var defSku = spGroup.spDefaultSku;
-        var post = new PricePoint(defSku, iap.price(store.storeKind));
         if (selectedSku != defSku)
           Log.d.error($"{nameof(SweetPricing)} selected unknown {nameof(SPSku)} '{selectedSku}' for {iap}");
-        return post;
+        return new PricePoint(defSku, iap.price(store.storeKind));
       }
     }    
   }

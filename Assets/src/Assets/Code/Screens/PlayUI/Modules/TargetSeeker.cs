@@ -39,9 +39,7 @@ namespace Assets.Code.Screens.PlayUI.Modules
 
         public Either<A, Vector3> getTarget()
         {
-            A returnedTarget;
-
-            if (targetAreaCollider.closestTarget(this.car.body.transform.position).valueOut(out returnedTarget))
+            if (targetAreaCollider.closestTarget(this.car.body.transform.position).valueOut(out var returnedTarget))
             {
                 return returnedTarget;
             }
@@ -57,8 +55,7 @@ namespace Assets.Code.Screens.PlayUI.Modules
 
             if (target.isSome && canShoot.value)
             {
-                A unwrappedTarget = target.get;
-                Vector2 viewPortPos = mainCamera.WorldToViewportPoint(unwrappedTarget.transform.position);
+                Vector2 viewPortPos = mainCamera.WorldToViewportPoint(target.get.transform.position);
 
                 RectTransform canvasRect = (RectTransform) targetImage.transform;
                 Vector2 canvasSize = ((RectTransform) canvasRect.parent).rect.size;
