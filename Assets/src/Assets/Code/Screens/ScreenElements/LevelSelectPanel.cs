@@ -61,18 +61,18 @@ namespace Assets.Code.Screens.ScreenElements {
     /// </summary>
     public new void init(WorldModel world) {
       base.init(world);
-      var leftTofill = 0;
+      var leftToFill = 0;
 
       GameObject currentGrid = null;
       carousel.editElements(list => {
         foreach (var levelId in world.iterateLevels()) {
-          if (leftTofill == 0) {
+          if (leftToFill == 0) {
             currentGrid = Instantiate(grid, transform, false);
             currentGrid.gameObject.SetActive(true);
             list.Add(new CarouselGameObject(currentGrid));
-            leftTofill = levelsPerScreen;
+            leftToFill = levelsPerScreen;
           }
-          --leftTofill;
+          --leftToFill;
 
           // Clones the template button into the current page, one button per level.
           var lButton = Instantiate(button, currentGrid.transform, false);
